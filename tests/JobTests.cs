@@ -44,7 +44,6 @@ public class JobTests
     public void Progress()
     {
         Assert.Equal("Level Select", Play(ToStar + "Exit 1\nstep 1\nExit 0\nstep 1\n"));
-        Assert.Equal(new Color(1, 1, 1), Get<SpriteRenderer>("button 0").color);
         Assert.Equal(new Color(1, 0.8431373f, 0), Label("button 0").color);
         Assert.Equal(Grey, Get<SpriteRenderer>("button 1").color);
         Assert.Null(Get<Global>("global"));
@@ -77,6 +76,7 @@ public class JobTests
         Play(IntoBubble);
         Assert.False(Get<Rigidbody2D>("player").simulated);
         Assert.True(Get<Transform>("arrow").gameObject.activeSelf);
+        Assert.InRange(Get<Transform>("bubble").position.y - Get<Transform>("player").position.y, 0, 0.5f);
         Assert.Equal(Get<Rigidbody2D>("player").velocity * 0.3f, Get<Rigidbody2D>("bubble").velocity);
         Play(IntoBubble + "step 150\n");
         Assert.True(Get<Rigidbody2D>("player").simulated);

@@ -137,7 +137,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Behaviours() =>
             GameObject.all.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        // Calls a script's method by name, private ones included, as Unity does.
+        // Calls a script's method by name, as Unity does.
         internal static void Send(Component component, string method, params object[] args)
         {
             component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, args);
@@ -324,7 +324,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        // Host side: the build list, each scene's name with the code that lays it out.
+        // Host side: each scene's name and the code that lays it out.
         public static List<(string name, Action layout)> buildList = new();
 
         static Scene active;

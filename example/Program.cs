@@ -18,13 +18,13 @@ public static class Program
         SceneManager.buildList = new() { ("Level Select", LevelSelect), ("Level 0", Level), ("Level 1", Level) };
         SceneManager.LoadScene(0);
         SceneManager.LoadPending();
-        Step(1);
+        Step(1, true);
         for (string line; (line = input.ReadLine()) != null;)
         {
             string[] words = line.Split(' ');
-            if (words is ["step", _] && int.TryParse(words[1], out int frames))
+            if (words is ["step" or "frame", _] && int.TryParse(words[1], out int frames))
             {
-                Step(frames);
+                Step(frames, words[0] == "step");
             }
             else if (words is ["mouse", _, _] && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y))
             {
@@ -40,16 +40,16 @@ public static class Program
             }
             else
             {
-                Console.WriteLine("commands: Horizontal|Jump|Restart|Exit VALUE, mouse X Y, click, step N");
+                Console.WriteLine("commands: Horizontal|Jump|Restart|Exit VALUE, mouse X Y, click, step N, frame N");
             }
         }
     }
 
-    static void Step(int frames)
+    static void Step(int frames, bool fixedStep)
     {
         for (int i = 0; i < frames; i++)
         {
-            Engine.RunFrame();
+            Engine.RunFrame(fixedStep);
         }
         Console.WriteLine("== " + SceneManager.GetActiveScene().name);
         foreach (GameObject o in GameObject.all.Where(o => o.activeSelf))

@@ -20,6 +20,9 @@ public class player : MonoBehaviour
 
     bool launched;
 
+    // Keeps a rendered frame's click for the next physics step.
+    bool clicked;
+
     // Start is called before the first frame update
     void Start()
     {
@@ -31,7 +34,7 @@ public class player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        clicked |= Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1);
     }
 
     public void Grabbed(GameObject gameObject)
@@ -83,7 +86,7 @@ public class player : MonoBehaviour
             arrowTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, angle));
 
             // Launch needs more than 0.4 seconds in the bubble.
-            if (time > 0.4 && ((int)Input.GetAxis("Jump") != 0 || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1)))
+            if (time > 0.4 && ((int)Input.GetAxis("Jump") != 0 || clicked))
             {
                 // While launched, horizontal input is ignored so the launch velocity is not
                 // overwritten, until the player lands.
@@ -115,7 +118,7 @@ public class player : MonoBehaviour
 
             if (onGround && time > 0.1f)
             {
-                if ((int)Input.GetAxis("Jump") != 0 || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
+                if ((int)Input.GetAxis("Jump") != 0 || clicked)
                 {
                     time = 0;
                     rb.AddForce(new Vector2(0f, jumpForce));
@@ -123,5 +126,6 @@ public class player : MonoBehaviour
                 
             }
         }
+        clicked = false;
     }
 }

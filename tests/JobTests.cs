@@ -9,7 +9,7 @@ public class JobTests
 {
     const string ToLevel0 = "Horizontal 1\nstep 45\nHorizontal 0\n";
     const string IntoBubble = ToLevel0 + "Jump 1\nstep 20\nJump 0\n";
-    const string ToStar = IntoBubble + "mouse 6 6\nstep 25\nclick\nstep 30\n";
+    const string ToStar = IntoBubble + "mouse 6 6\nstep 25\nclick\nframe 1\nstep 30\n";
     const string ToLever = "Horizontal -1\nstep 25\nHorizontal 0\n";
     static readonly Color Grey = new Color(0.7450981f, 0.7450981f, 0.7450981f);
 

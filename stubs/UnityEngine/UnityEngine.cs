@@ -119,15 +119,18 @@ namespace UnityEngine
     // Host side: runs frames as Unity's player loop does.
     public static class Engine
     {
-        public static void RunFrame()
+        public static void RunFrame(bool fixedStep)
         {
             foreach (MonoBehaviour behaviour in Behaviours().Where(b => !b.started))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            Behaviours().ForEach(behaviour => Send(behaviour, "FixedUpdate"));
-            Physics2D.Simulate();
+            if (fixedStep)
+            {
+                Behaviours().ForEach(behaviour => Send(behaviour, "FixedUpdate"));
+                Physics2D.Simulate();
+            }
             Behaviours().ForEach(behaviour => Send(behaviour, "Update"));
             Time.realtimeSinceStartup += Time.deltaTime;
             Input.mouseButtonsDown.Clear();
@@ -137,7 +140,6 @@ namespace UnityEngine
         static List<MonoBehaviour> Behaviours() =>
             GameObject.all.Where(o => o.activeSelf).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
-        // Calls a script's method by name, as Unity does.
         internal static void Send(Component component, string method, params object[] args)
         {
             component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(component, args);
@@ -153,7 +155,7 @@ namespace UnityEngine
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 
-        public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
+        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public record struct Vector3(float x, float y, float z)
@@ -176,7 +178,7 @@ namespace UnityEngine
 
     public record struct Color(float r, float g, float b)
     {
-        public override string ToString() => FormattableString.Invariant($"({r:F2}, {g:F2}, {b:F2})");
+        public override string ToString() => $"({r:F2}, {g:F2}, {b:F2})";
     }
 
     public static class Mathf
@@ -304,7 +306,6 @@ namespace UnityEngine
             touching = now;
         }
 
-        // Active colliders whose body, if any, is simulated.
         static List<BoxCollider2D> Colliders() =>
             GameObject.all.Where(o => o.activeSelf && o.GetComponent<Rigidbody2D>()?.simulated != false)
                 .Select(o => o.GetComponent<BoxCollider2D>()).Where(c => c != null).ToList();

@@ -93,7 +93,7 @@ public class player : MonoBehaviour
                 launched = true;
                 grabber.GetComponent<bubble>().Pop();
                 // Unit direction toward the mouse times a fixed speed of 18.
-                rb.velocity = (Vector2)(pos / pos.magnitude) * 18;
+                rb.velocity = pos / pos.magnitude * 18;
                 arrowTransform.gameObject.SetActive(false);
             }
         }

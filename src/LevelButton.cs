@@ -26,7 +26,7 @@ public class LevelButton : MonoBehaviour
         }
         else
         {
-            GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+            GetComponent<SpriteRenderer>().color = Color.white;
             textComponent.color = new Color(1, 0.8431373f, 0);
         }
         ani = GetComponent<Animator>();

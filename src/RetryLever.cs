@@ -25,12 +25,12 @@ public class RetryLever : MonoBehaviour
         if (Global.Singleton.RepeatOnWin)
         {
             sprite.sprite = down;
-            text.color = new Color(0, 1, 0);
+            text.color = Color.green;
         }
         else
         {
             sprite.sprite = up;
-            text.color = new Color(1, 1, 1);
+            text.color = Color.white;
         }
 
     }
@@ -45,13 +45,13 @@ public class RetryLever : MonoBehaviour
             if (Global.Singleton.RepeatOnWin)
             {
                 sprite.sprite = up;
-                text.color = new Color(1, 1, 1);
+                text.color = Color.white;
                 Global.Singleton.RepeatOnWin = false;
             }
             else
             {
                 sprite.sprite = down;
-                text.color = new Color(0, 1, 0);
+                text.color = Color.green;
                 Global.Singleton.RepeatOnWin = true;
             }
         }

@@ -58,7 +58,7 @@ public class JobTests
             Play(lines);
             Assert.Equal(repeat, Global.Singleton.RepeatOnWin);
             Assert.Equal(repeat ? "down" : "up", Get<SpriteRenderer>("lever").sprite.name);
-            Assert.Equal(repeat ? new Color(0, 1, 0) : new Color(1, 1, 1), Label("lever").color);
+            Assert.Equal(repeat ? Color.green : Color.white, Label("lever").color);
         }
     }
 

@@ -104,7 +104,7 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Sprite sprite;
-        public Color color = new Color(1, 1, 1);
+        public Color color = Color.white;
         public bool enabled = true;
     }
 
@@ -178,6 +178,9 @@ namespace UnityEngine
 
     public record struct Color(float r, float g, float b)
     {
+        public static Color white => new(1, 1, 1);
+        public static Color green => new(0, 1, 0);
+
         public override string ToString() => $"({r:F2}, {g:F2}, {b:F2})";
     }
 
@@ -359,7 +362,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : Component
     {
-        public Color color = new Color(1, 1, 1);
+        public Color color = Color.white;
     }
 }
 

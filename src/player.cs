@@ -37,7 +37,7 @@ public class player : MonoBehaviour
         clicked |= Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1);
     }
 
-    public void Grabbed(GameObject gameObject)
+    public void Grabbed(GameObject grabber)
     {
         // Resetting time restarts the launch delay, so a held jump cannot fire instantly out of a
         // new bubble.
@@ -45,7 +45,7 @@ public class player : MonoBehaviour
         // Physics is off while held; position is driven manually below until Droped turns it back
         // on.
         rb.simulated = false;
-        grabber = gameObject;
+        this.grabber = grabber;
     }
 
     public void Droped()
